@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
+using ESRI.ArcGIS.DataSourcesFile;
+namespace CALDAREN.KML.Library
+{
+    /// <summary>
+    /// Reads shapefile features and returns their geometry in WGS 84 (EPSG 4326) as simple polygons
+    /// and points.
+    /// </summary>
+    public class GisData : IGisData
+    {
+        public IEnumerable<Polygon> GatherPolygons(string path)
+        {
+            IPolygon4 polygon;
+            IGeometryCollection geometryCollection;
+            foreach (var ipolygon in GatherFeatures(path).Cast<IPolygon4>())
+            {
+                polygon = (IPolygon4)ipolygon;
+                // Only exterior rings are taken, so holes are dropped and each outer ring of a
+                // multipart polygon becomes its own Polygon.
+                geometryCollection = polygon.ExteriorRingBag as IGeometryCollection;
+                for (int i = 0; i < geometryCollection.GeometryCount; i++)
+                {
+                    yield return new Polygon(GatherPointsFromGeomtryCollection(geometryCollection.Geometry[i] as IPointCollection));
+                }
+            }
+        }
+
+        public IEnumerable<Point> GatherPoints(string path)
+        {
+            // The cast fails if the shapefile holds anything other than point geometry.
+            return GatherFeatures(path).Cast<IPoint>().Select(point => new Point(point.X, point.Y));
+        }
+
+        static IEnumerable<IGeometry> GatherFeatures(string path)
+        {
+            var spatialReference = (ISpatialReferenceFactory3)new SpatialReferenceEnvironment();
+            // 4326 is the WGS 84 geographic system, so X is longitude and Y latitude after
+            // projecting.
+            var spatialReference4326 = spatialReference.CreateSpatialReference(4326);
+            IFeatureClass featureClass;
+            ShapefileWorkspaceFactory factory;
+            IFeatureWorkspace workspace;
+            IFeatureCursor cursor;
+            IFeature feature;
+            IGeometry geometry;
+
+            factory = new ShapefileWorkspaceFactory();
+            workspace = factory.OpenFromFile(Path.GetDirectoryName(path), 0) as IFeatureWorkspace;
+            featureClass = workspace.OpenFeatureClass(Path.GetFileNameWithoutExtension(path));
+            // A recycling cursor reuses one feature object, which is why each geometry is
+            // projected and yielded before the next feature is read.
+            cursor = featureClass.Search(null, true);
+            while ((feature = cursor.NextFeature()) != null)
+            {
+                geometry = feature.Shape;
+                // Projects in place; the geometry must carry a spatial reference for this to have
+                // an effect.
+                geometry.Project(spatialReference4326);
+                yield return geometry;
+            }
+
+        }
+        static IEnumerable<Point> GatherPointsFromGeomtryCollection(IPointCollection pointCollection)
+        {
+            IPoint point;
+            for (int i = 0; i < pointCollection.PointCount; i++)
+            {
+                point = pointCollection.Point[i];
+                yield return new Point(point.X, point.Y);
+            }
+        }
+    }
+}

@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using ESRI.ArcGIS.DataSourcesFile;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
+
+namespace CALDAREN.KML.Library
+{
+    public class GisData : IGisData
+    {
+        /// <summary>
+        /// Each exterior ring becomes its own output polygon, so a multipart shape yields several
+        /// polygons, each carrying only the holes that lie inside that ring.
+        /// </summary>
+        public IEnumerable<Polygon> GatherPolygons(string path)
+        {
+            foreach (IPolygon4 polygon in GatherFeatures(path).Cast<IPolygon4>())
+            {
+                var exteriorBag = (IGeometryCollection)polygon.ExteriorRingBag;
+
+                for (var i = 0; i < exteriorBag.GeometryCount; i++)
+                {
+                    var exteriorRing = exteriorBag.Geometry[i];
+                    var outPolygon = new Polygon();
+                    IEnumerable<Point> outerRingpoints = GatherPointsFromGeomtryCollection((IPointCollection)exteriorRing);        
+                    foreach (Point point in outerRingpoints)
+                    {
+                        outPolygon.AddOuterRingPoint(point);
+                    }
+                    // Holes are looked up per exterior ring, which keeps every hole attached to
+                    // the ring that contains it.
+                    var interiorBag = (IGeometryCollection)polygon.get_InteriorRingBag((IRing)exteriorRing);
+                    for (var innerRingIndex = 0; innerRingIndex < interiorBag.GeometryCount; innerRingIndex++)
+                    {
+                        var innerRing = interiorBag.Geometry[innerRingIndex];
+                        outPolygon.AddInnerRing(GatherPointsFromGeomtryCollection((IPointCollection)innerRing).ToList());
+                    }
+                    yield return outPolygon;
+                }
+            }
+        }
+
+        public IEnumerable<Point> GatherPoints(string path)
+        {
+            // Every feature must be a point; any other shape type fails the cast when the sequence
+            // is enumerated.
+            return GatherFeatures(path).Cast<IPoint>().Select(point => new Point(point.X, point.Y));
+        }
+
+        /// <summary>
+        /// Lazy: the shapefile is opened only once enumeration starts, and each shape is
+        /// reprojected in place to WGS84 (EPSG 4326) before it is yielded.
+        /// </summary>
+        static IEnumerable<IGeometry> GatherFeatures(string path)
+        {
+            ISpatialReferenceFactory3 spatialReference =
+                new SpatialReferenceEnvironmentClass();
+            ISpatialReference wgs = spatialReference.CreateSpatialReference(4326);
+            var factory = new ShapefileWorkspaceFactoryClass();
+            // The folder is opened as the workspace and the file name without extension picks the
+            // feature class, so "C:\data\roads.shp" opens "roads" in "C:\data".
+            var workspace = (IFeatureWorkspace) factory.OpenFromFile(Path.GetDirectoryName(path), 0);
+            var featureClass = workspace.OpenFeatureClass(Path.GetFileNameWithoutExtension(path));
+            // A recycling cursor may reuse feature objects between NextFeature calls.
+            IFeatureCursor cursor = featureClass.Search(null, true);
+            IFeature feature;
+            while ((feature = cursor.NextFeature()) != null)
+            {
+                IGeometry geometry = feature.Shape;
+                
+                geometry.Project(wgs);
+                yield return geometry;
+            }
+        }
+
+        static IEnumerable<Point> GatherPointsFromGeomtryCollection(IPointCollection pointCollection)
+        {
+            for (int j = 0; j < pointCollection.PointCount; j++)
+            {
+                IPoint point = pointCollection.Point[j];
+                yield return new Point(point.X, point.Y);
+            }
+        }
+    }
+}
