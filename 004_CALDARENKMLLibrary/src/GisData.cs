@@ -13,9 +13,9 @@ namespace CALDAREN.KML.Library
         /// Each exterior ring becomes its own output polygon, so a multipart shape yields several
         /// polygons, each carrying only the holes that lie inside that ring.
         /// </summary>
-        public IEnumerable<Polygon> GatherPolygons(string path)
+        public IEnumerable<Polygon> GatherPolygons(string path, string filter = null)
         {
-            foreach (IPolygon4 polygon in GatherFeatures(path).Cast<IPolygon4>())
+            foreach (IPolygon4 polygon in GatherFeatures(path, filter).Cast<IPolygon4>())
             {
                 var exteriorBag = (IGeometryCollection)polygon.ExteriorRingBag;
 
@@ -41,18 +41,18 @@ namespace CALDAREN.KML.Library
             }
         }
 
-        public IEnumerable<Point> GatherPoints(string path)
+        public IEnumerable<Point> GatherPoints(string path, string filter = null)
         {
             // Every feature must be a point; any other shape type fails the cast when the sequence
             // is enumerated.
-            return GatherFeatures(path).Cast<IPoint>().Select(point => new Point(point.X, point.Y));
+            return GatherFeatures(path, filter).Cast<IPoint>().Select(point => new Point(point.X, point.Y));
         }
 
         /// <summary>
         /// Lazy: the shapefile is opened only once enumeration starts, and each shape is
         /// reprojected in place to WGS84 (EPSG 4326) before it is yielded.
         /// </summary>
-        static IEnumerable<IGeometry> GatherFeatures(string path)
+        static IEnumerable<IGeometry> GatherFeatures(string path, string filter)
         {
             ISpatialReferenceFactory3 spatialReference =
                 new SpatialReferenceEnvironmentClass();
@@ -63,7 +63,7 @@ namespace CALDAREN.KML.Library
             var workspace = (IFeatureWorkspace) factory.OpenFromFile(Path.GetDirectoryName(path), 0);
             var featureClass = workspace.OpenFeatureClass(Path.GetFileNameWithoutExtension(path));
             // A recycling cursor may reuse feature objects between NextFeature calls.
-            IFeatureCursor cursor = featureClass.Search(null, true);
+            IFeatureCursor cursor = featureClass.Search(filter == null ? null : new QueryFilterClass { WhereClause = filter }, true);
             IFeature feature;
             while ((feature = cursor.NextFeature()) != null)
             {

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace CALDAREN.KML.Library
+namespace CALDAREN.KML.Library.Arc10
 {
     public static class LicenseUtils
     {

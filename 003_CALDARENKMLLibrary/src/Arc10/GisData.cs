@@ -4,7 +4,7 @@ using System.IO;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.DataSourcesFile;
-namespace CALDAREN.KML.Library
+namespace CALDAREN.KML.Library.Arc10
 {
     /// <summary>
     /// Reads shapefile features and returns their geometry in WGS 84 (EPSG 4326) as simple polygons
@@ -12,11 +12,11 @@ namespace CALDAREN.KML.Library
     /// </summary>
     public class GisData : IGisData
     {
-        public IEnumerable<Polygon> GatherPolygons(string path)
+        public IEnumerable<Polygon> GatherPolygons(string path, string filter = null)
         {
             IPolygon4 polygon;
             IGeometryCollection geometryCollection;
-            foreach (var ipolygon in GatherFeatures(path).Cast<IPolygon4>())
+            foreach (var ipolygon in GatherFeatures(path, filter).Cast<IPolygon4>())
             {
                 polygon = (IPolygon4)ipolygon;
                 // Only exterior rings are taken, so holes are dropped and each outer ring of a
@@ -29,13 +29,13 @@ namespace CALDAREN.KML.Library
             }
         }
 
-        public IEnumerable<Point> GatherPoints(string path)
+        public IEnumerable<Point> GatherPoints(string path, string filter = null)
         {
             // The cast fails if the shapefile holds anything other than point geometry.
-            return GatherFeatures(path).Cast<IPoint>().Select(point => new Point(point.X, point.Y));
+            return GatherFeatures(path, filter).Cast<IPoint>().Select(point => new Point(point.X, point.Y));
         }
 
-        static IEnumerable<IGeometry> GatherFeatures(string path)
+        static IEnumerable<IGeometry> GatherFeatures(string path, string filter)
         {
             var spatialReference = (ISpatialReferenceFactory3)new SpatialReferenceEnvironment();
             // 4326 is the WGS 84 geographic system, so X is longitude and Y latitude after
@@ -53,7 +53,7 @@ namespace CALDAREN.KML.Library
             featureClass = workspace.OpenFeatureClass(Path.GetFileNameWithoutExtension(path));
             // A recycling cursor reuses one feature object, which is why each geometry is
             // projected and yielded before the next feature is read.
-            cursor = featureClass.Search(null, true);
+            cursor = featureClass.Search(filter == null ? null : new QueryFilterClass { WhereClause = filter }, true);
             while ((feature = cursor.NextFeature()) != null)
             {
                 geometry = feature.Shape;
