@@ -1,8 +1,5 @@
 namespace CALDAREN.KML.Library
 {
-    /// <summary>
-    /// Whether a licence was checked out, and the product or status that tells why.
-    /// </summary>
     public class LicenseCheckoutResult
     {
         public bool IsCheckedOut { get; set; }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ESRI.ArcGIS.DataSourcesFile;
+using ESRI.ArcGIS.DataSourcesGDB;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 
@@ -57,7 +58,9 @@ namespace CALDAREN.KML.Library
             ISpatialReferenceFactory3 spatialReference =
                 new SpatialReferenceEnvironmentClass();
             ISpatialReference wgs = spatialReference.CreateSpatialReference(4326);
-            var factory = new ShapefileWorkspaceFactoryClass();
+            // A file geodatabase layer is named by its path inside the .gdb folder.
+            var factory = Path.GetDirectoryName(path).EndsWith(".gdb")
+                ? (IWorkspaceFactory)new FileGDBWorkspaceFactoryClass() : new ShapefileWorkspaceFactoryClass();
             // The folder is opened as the workspace and the file name without extension picks the
             // feature class, so "C:\data\roads.shp" opens "roads" in "C:\data".
             var workspace = (IFeatureWorkspace) factory.OpenFromFile(Path.GetDirectoryName(path), 0);
@@ -72,6 +75,18 @@ namespace CALDAREN.KML.Library
                 geometry.Project(wgs);
                 yield return geometry;
             }
+        }
+
+        public static List<string> GatherLayerNames(string gdbPath)
+        {
+            var datasetNames = ((IWorkspace)new FileGDBWorkspaceFactoryClass().OpenFromFile(gdbPath, 0)).get_DatasetNames(esriDatasetType.esriDTFeatureClass);
+            var layerNames = new List<string>();
+            IDatasetName datasetName;
+            while ((datasetName = datasetNames.Next()) != null)
+            {
+                layerNames.Add(datasetName.Name);
+            }
+            return layerNames;
         }
 
         static IEnumerable<Point> GatherPointsFromGeomtryCollection(IPointCollection pointCollection)

@@ -1,6 +1,4 @@
-// Stand-in for ArcObjects' geodatabase and its shapefile and file geodatabase workspaces, which can't be
-// had here: shapefiles are read with NetTopologySuite.IO.Esri.Shapefile, where clauses are evaluated by
-// System.Data's DataTable, and file geodatabases are listed and converted with GDAL's ogrinfo and ogr2ogr.
+// Stand-in for ArcObjects' geodatabase, which can't be had here: NetTopologySuite, DataTable and GDAL do the work.
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
@@ -17,7 +15,7 @@ using Nts = NetTopologySuite.Geometries;
 namespace ESRI.ArcGIS.Geodatabase
 {
     public enum esriDatasetType { esriDTFeatureClass }
-    public interface IWorkspaceFactory { IWorkspace OpenFromFile(string fileName, int hWnd); }
+    public interface IWorkspaceFactory { IFeatureWorkspace OpenFromFile(string fileName, int hWnd); }
     public interface IWorkspace { IEnumDatasetName get_DatasetNames(esriDatasetType datasetType); }
     public interface IFeatureWorkspace { IFeatureClass OpenFeatureClass(string name); }
     public interface IFeatureClass { IFeatureCursor Search(IQueryFilter filter, bool recycling); }
@@ -27,75 +25,47 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IEnumDatasetName { IDatasetName Next(); }
     public interface IDatasetName { string Name { get; } }
 
-    public class QueryFilterClass : IQueryFilter
-    {
-        public string WhereClause { get; set; }
-    }
+    public class QueryFilterClass : IQueryFilter { public string WhereClause { get; set; } }
 
-    class DatasetName : IDatasetName
+    // Recycling: the enumeration is itself the current feature or dataset name.
+    class Enumeration : IFeatureCursor, IFeature, IEnumDatasetName, IDatasetName
     {
-        public string Name { get; set; }
-    }
-
-    class EnumDatasetName : IEnumDatasetName
-    {
-        readonly IEnumerator<string> _names;
-        public EnumDatasetName(IEnumerable<string> names) { _names = names.GetEnumerator(); }
-        public IDatasetName Next() => _names.MoveNext() ? new DatasetName { Name = _names.Current } : null;
-    }
-
-    /// <summary>
-    /// A recycling cursor: the cursor itself is the feature, whose Shape moves on with NextFeature.
-    /// </summary>
-    class FeatureCursor : IFeatureCursor, IFeature
-    {
-        readonly IEnumerator<IGeometry> _shapes;
-        public FeatureCursor(IEnumerable<IGeometry> shapes) { _shapes = shapes.GetEnumerator(); }
-        public IFeature NextFeature() => _shapes.MoveNext() ? this : null;
-        public IGeometry Shape => _shapes.Current;
+        readonly IEnumerator<object> _items;
+        public Enumeration(IEnumerable<object> items) { _items = items.GetEnumerator(); }
+        public IFeature NextFeature() => _items.MoveNext() ? this : null;
+        public IDatasetName Next() => _items.MoveNext() ? this : null;
+        public IGeometry Shape => (IGeometry)_items.Current;
+        public string Name => (string)_items.Current;
     }
 
     class ShapefileFeatureClass : IFeatureClass
     {
-        readonly string _path;
-        public ShapefileFeatureClass(string path) { _path = path; }
+        internal string Path;
 
         public IFeatureCursor Search(IQueryFilter filter, bool recycling)
         {
             var table = new DataTable();
             var shapes = new List<GeometryClass>();
-            using (var reader = Shapefile.OpenRead(_path))
+            using (var reader = Shapefile.OpenRead(Path))
             {
                 var reference = reader.Projection == null ? null : new SpatialReference { CoordinateSystem = new CoordinateSystemFactory().CreateFromWkt(reader.Projection) };
                 foreach (var field in reader.Fields) table.Columns.Add(field.Name, typeof(object));
                 while (reader.Read())
                 {
                     table.Rows.Add(reader.Fields.Select(field => field.Value).ToArray());
-                    var shape = Shape(reader.Geometry);
+                    var shape = reader.Geometry is Nts.Point point ? new PointClass { X = point.X, Y = point.Y } : (GeometryClass)new PolygonClass
+                    {
+                        Parts = Enumerable.Range(0, reader.Geometry.NumGeometries).Select(i => (Nts.Polygon)reader.Geometry.GetGeometryN(i))
+                            .Select(part => new[] { part.Shell }.Concat(part.Holes).Select(ring => new RingClass
+                            {
+                                Point = ring.Coordinates.Select(xy => (IPoint)new PointClass { X = xy.X, Y = xy.Y }).ToList()
+                            }).ToList()).ToList()
+                    };
                     shape.SpatialReference = reference;
                     shapes.Add(shape);
                 }
             }
-            return new FeatureCursor(table.Select(filter?.WhereClause).Select(row => shapes[table.Rows.IndexOf(row)]));
-        }
-
-        static GeometryClass Shape(Nts.Geometry geometry)
-        {
-            if (geometry is Nts.Point point) return new PointClass { X = point.X, Y = point.Y };
-            var polygon = new PolygonClass();
-            for (var i = 0; i < geometry.NumGeometries; i++)
-            {
-                var part = (Nts.Polygon)geometry.GetGeometryN(i);
-                polygon.Parts.Add(new[] { part.Shell }.Concat(part.Holes).Select(Ring).ToList());
-            }
-            return polygon;
-        }
-
-        static RingClass Ring(Nts.LineString line)
-        {
-            var ring = new RingClass();
-            foreach (var coordinate in line.Coordinates) ring.Point.Add(new PointClass { X = coordinate.X, Y = coordinate.Y });
-            return ring;
+            return new Enumeration(table.Select(filter?.WhereClause).Select(row => shapes[table.Rows.IndexOf(row)]));
         }
     }
 }
@@ -104,17 +74,15 @@ namespace ESRI.ArcGIS.DataSourcesFile
 {
     public class ShapefileWorkspaceFactory : IWorkspaceFactory
     {
-        public IWorkspace OpenFromFile(string fileName, int hWnd) => new ShapefileWorkspace(fileName);
+        public IFeatureWorkspace OpenFromFile(string fileName, int hWnd) => new ShapefileWorkspace { Folder = fileName };
     }
 
     public class ShapefileWorkspaceFactoryClass : ShapefileWorkspaceFactory { }
 
-    class ShapefileWorkspace : IWorkspace, IFeatureWorkspace
+    class ShapefileWorkspace : IFeatureWorkspace
     {
-        protected readonly string Folder;
-        public ShapefileWorkspace(string folder) { Folder = folder; }
-        public virtual IEnumDatasetName get_DatasetNames(esriDatasetType datasetType) => new EnumDatasetName(Directory.GetFiles(Folder, "*.shp").Select(Path.GetFileNameWithoutExtension));
-        public virtual IFeatureClass OpenFeatureClass(string name) => new ShapefileFeatureClass(Path.Combine(Folder, name + ".shp"));
+        internal string Folder;
+        public virtual IFeatureClass OpenFeatureClass(string name) => new ShapefileFeatureClass { Path = Path.Combine(Folder, name + ".shp") };
     }
 }
 
@@ -122,36 +90,29 @@ namespace ESRI.ArcGIS.DataSourcesGDB
 {
     public class FileGDBWorkspaceFactoryClass : IWorkspaceFactory
     {
-        public IWorkspace OpenFromFile(string fileName, int hWnd) => new FileGdbWorkspace(fileName);
+        public IFeatureWorkspace OpenFromFile(string fileName, int hWnd) => new FileGdbWorkspace { Gdb = fileName, Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) };
     }
 
-    /// <summary>
-    /// Lists a file geodatabase's layers with ogrinfo; a layer is converted by ogr2ogr into a shapefile
-    /// in a temporary folder and read from there.
-    /// </summary>
-    class FileGdbWorkspace : ShapefileWorkspace
+    // A layer is converted into a shapefile in a temporary folder and read from there.
+    class FileGdbWorkspace : ShapefileWorkspace, IWorkspace
     {
-        readonly string _gdb;
-        public FileGdbWorkspace(string gdb) : base(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())) { _gdb = gdb; }
+        internal string Gdb;
 
-        public override IEnumDatasetName get_DatasetNames(esriDatasetType datasetType) => new EnumDatasetName(
-            Regex.Matches(Gdal("ogrinfo", "-ro", "-q", _gdb), @"^\d+: (.+?)(?: \(.*\))?$", RegexOptions.Multiline).Cast<Match>().Select(match => match.Groups[1].Value));
+        public IEnumDatasetName get_DatasetNames(esriDatasetType datasetType) => new Enumeration(
+            Regex.Matches(Gdal("ogrinfo", "-ro", "-q", Gdb), @"^(?:\d+|Layer): (.+?)(?: \(.*\))?$", RegexOptions.Multiline).Cast<Match>().Select(match => match.Groups[1].Value));
 
         public override IFeatureClass OpenFeatureClass(string name)
         {
-            Gdal("ogr2ogr", "-overwrite", "-f", "ESRI Shapefile", Folder, _gdb, name);
+            Gdal("ogr2ogr", "-overwrite", "-f", "ESRI Shapefile", Folder, Gdb, name);
             return base.OpenFeatureClass(name);
         }
 
-        static string Gdal(string tool, params string[] arguments)
+        string Gdal(string tool, params string[] arguments)
         {
-            var process = Process.Start(new ProcessStartInfo(tool, string.Join(" ", arguments.Select(argument => "\"" + argument + "\"")))
-                { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            var process = Process.Start(new ProcessStartInfo(tool, "\"" + string.Join("\" \"", arguments) + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
             var output = process.StandardOutput.ReadToEnd();
-            var error = process.StandardError.ReadToEnd();
             process.WaitForExit();
-            if (process.ExitCode != 0) throw new IOException(tool + ": " + error);
-            return output;
+            return process.ExitCode == 0 ? output : throw new IOException(tool + " failed");
         }
     }
 }

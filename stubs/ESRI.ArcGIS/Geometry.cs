@@ -1,5 +1,4 @@
-// Stand-in for ArcObjects' geometry, which can't be had here: points, rings and polygons read from a
-// layer, reprojected in place from the layer's .prj with ProjNET.
+// Stand-in for ArcObjects' geometry, which can't be had here: Project reprojects in place with ProjNET.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,12 +14,7 @@ namespace ESRI.ArcGIS.Geometry
     public interface IPointCollection { int PointCount { get; } IList<IPoint> Point { get; } }
     public interface IRing : IGeometry, IPointCollection { }
     public interface IGeometryCollection { int GeometryCount { get; } IList<IGeometry> Geometry { get; } }
-
-    public interface IPolygon4 : IGeometry
-    {
-        IGeometryCollection ExteriorRingBag { get; }
-        IGeometryCollection get_InteriorRingBag(IRing exteriorRing);
-    }
+    public interface IPolygon4 : IGeometry { IGeometryCollection ExteriorRingBag { get; } IGeometryCollection get_InteriorRingBag(IRing exteriorRing); }
 
     public class SpatialReference : ISpatialReference
     {
@@ -31,17 +25,14 @@ namespace ESRI.ArcGIS.Geometry
     {
         public ISpatialReference CreateSpatialReference(int factoryCode) => factoryCode == 4326
             ? new SpatialReference { CoordinateSystem = GeographicCoordinateSystem.WGS84 }
-            : throw new NotSupportedException("Only EPSG 4326 is known: " + factoryCode);
+            : throw new NotSupportedException("EPSG " + factoryCode);
     }
 
     public class SpatialReferenceEnvironmentClass : SpatialReferenceEnvironment { }
 
-    /// <summary>
-    /// A shape without a spatial reference (a layer without .prj) is left as it is by Project.
-    /// </summary>
     public abstract class GeometryClass : IGeometry
     {
-        internal SpatialReference SpatialReference;
+        internal SpatialReference SpatialReference; // none without a .prj: Project leaves the shape as it is
         internal abstract IEnumerable<PointClass> Points { get; }
 
         public void Project(ISpatialReference newReferenceSystem)
@@ -51,9 +42,7 @@ namespace ESRI.ArcGIS.Geometry
             var transform = new CoordinateTransformationFactory().CreateFromCoordinateSystems(SpatialReference.CoordinateSystem, target.CoordinateSystem).MathTransform;
             foreach (var point in Points)
             {
-                var xy = transform.Transform(new[] { point.X, point.Y });
-                point.X = xy[0];
-                point.Y = xy[1];
+                (point.X, point.Y) = transform.Transform(point.X, point.Y);
             }
             SpatialReference = target;
         }
@@ -68,26 +57,22 @@ namespace ESRI.ArcGIS.Geometry
 
     public class RingClass : GeometryClass, IRing
     {
-        public IList<IPoint> Point { get; } = new List<IPoint>();
+        public IList<IPoint> Point { get; internal set; }
         public int PointCount => Point.Count;
         internal override IEnumerable<PointClass> Points => Point.Cast<PointClass>();
     }
 
     public class GeometryBagClass : IGeometryCollection
     {
-        public GeometryBagClass(IEnumerable<IGeometry> geometries) { Geometry = geometries.ToList(); }
-        public IList<IGeometry> Geometry { get; }
+        public IList<IGeometry> Geometry { get; internal set; }
         public int GeometryCount => Geometry.Count;
     }
 
-    /// <summary>
-    /// Each part is an exterior ring followed by its holes.
-    /// </summary>
     public class PolygonClass : GeometryClass, IPolygon4
     {
-        internal readonly List<List<RingClass>> Parts = new List<List<RingClass>>();
-        public IGeometryCollection ExteriorRingBag => new GeometryBagClass(Parts.Select(part => part[0]));
-        public IGeometryCollection get_InteriorRingBag(IRing exteriorRing) => new GeometryBagClass(Parts.First(part => part[0] == exteriorRing).Skip(1));
+        internal List<List<RingClass>> Parts; // each an exterior ring, then its holes
+        public IGeometryCollection ExteriorRingBag => new GeometryBagClass { Geometry = Parts.Select(part => (IGeometry)part[0]).ToList() };
+        public IGeometryCollection get_InteriorRingBag(IRing exteriorRing) => new GeometryBagClass { Geometry = Parts.First(part => part[0] == exteriorRing).Skip(1).ToList<IGeometry>() };
         internal override IEnumerable<PointClass> Points => Parts.SelectMany(part => part).SelectMany(ring => ring.Points);
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for ArcObjects' runtime binding and licence manager, which can't be had here.
-// It stands for a licence server that always refuses: no product is initialized and none is available.
+// Stand-in for ArcObjects' licensing, which can't be had here: no product is initialized and none is available.
 using System;
 
 namespace ESRI.ArcGIS

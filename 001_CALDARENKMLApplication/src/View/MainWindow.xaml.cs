@@ -1,0 +1,10 @@
+namespace CALDAREN.KML.Application.View
+{
+    public partial class MainWindow
+    {
+        public MainWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}
