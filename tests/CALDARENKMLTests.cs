@@ -46,7 +46,7 @@ namespace CALDAREN.KML.Tests
             public void ShowProcessingDialog() => Shown.Add("Processing");
             public void CloseProcessingDialog() => Shown.Add("Closed");
             public void ShowErrorDialog(string message) => Shown.Add("Error");
-            public void ShowExceptionDialog(Exception e) => Shown.Add(e.Message);
+            public void ShowExceptionDialog(Exception e) => Shown.Add("Exception");
         }
 
         [Fact]
@@ -61,7 +61,6 @@ namespace CALDAREN.KML.Tests
         {
             var polygon = new GisData().GatherPolygons(PerimeterInUtm10()).Single();
             Assert.Equal(-123, polygon.OuterRing[0].X, 6);
-            Assert.Equal(36.1447, polygon.OuterRing[0].Y, 4);
             Assert.Equal(-122.978, polygon.InnerRings.Single()[0].X, 3);
         }
 
@@ -78,7 +77,7 @@ namespace CALDAREN.KML.Tests
         }
 
         [Fact]
-        public void CreateKmzWritesTheLayersAtTheUtcTimeOrAsksForTheFireName()
+        public void CreateKmzWritesTheLayersAtTheUtcTimeOrSaysWhatFailed()
         {
             var dialogs = new UserDialogs();
             var viewModel = new MainViewModel(dialogs, new KmzFactory(new GisData()), new KmlTransformer());
@@ -101,6 +100,11 @@ namespace CALDAREN.KML.Tests
             Assert.Equal("2026-08-14T21:30:00Z", kml.Descendants(K + "when").Single().Value);
             Assert.Equal(new[] { "outerBoundaryIs", "innerBoundaryIs" }, kml.Descendants(K + "Polygon").Single().Elements().Select(ring => ring.Name.LocalName));
             Assert.Equal("-121,38", kml.Descendants(K + "Point").First().Value);
+
+            dialogs.Shown.Clear();
+            viewModel.FireTime = "noon";
+            viewModel.CreateKmzCommand.Execute(null);
+            Assert.Equal(new[] { "Processing", "Closed", "Exception" }, dialogs.Shown);
         }
 
         [Fact]

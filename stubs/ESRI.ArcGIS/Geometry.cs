@@ -16,10 +16,7 @@ namespace ESRI.ArcGIS.Geometry
     public interface IGeometryCollection { int GeometryCount { get; } IList<IGeometry> Geometry { get; } }
     public interface IPolygon4 : IGeometry { IGeometryCollection ExteriorRingBag { get; } IGeometryCollection get_InteriorRingBag(IRing exteriorRing); }
 
-    public class SpatialReference : ISpatialReference
-    {
-        internal CoordinateSystem CoordinateSystem;
-    }
+    public class SpatialReference : ISpatialReference { internal CoordinateSystem CoordinateSystem; }
 
     public class SpatialReferenceEnvironment : ISpatialReferenceFactory3
     {
