@@ -11,8 +11,6 @@ namespace CALDAREN.KML.Application.KML
     public class KmlTransformer : IKmlTransformer
     {
         private static readonly XNamespace Kml = "http://www.opengis.net/kml/2.2";
-        // KML's aabbggrr, in LayerType order.
-        private static readonly string[] Colours = { "ff0000ff", "ff0080ff", "ff00ffff", "ff00c0ff", "ffc0c0c0", "ff808080", "ffff00ff" };
 
         public IEnumerable<char> Transform(Object dataSource)
         {
@@ -22,10 +20,7 @@ namespace CALDAREN.KML.Application.KML
                 new XElement(Kml + "TimeStamp", new XElement(Kml + "when", time.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture))),
                 layers.Select(layer => new XElement(Kml + "Folder",
                     new XElement(Kml + "name", layer.Key),
-                    new XElement(Kml + "Style", new XAttribute("id", layer.Key),
-                        new[] { "IconStyle", "LineStyle", "PolyStyle" }.Select(style => new XElement(Kml + style, new XElement(Kml + "color", Colours[(int)layer.Key])))),
                     layer.Value.Select(shape => new XElement(Kml + "Placemark",
-                        new XElement(Kml + "styleUrl", "#" + layer.Key),
                         shape is Point point
                             ? new XElement(Kml + "Point", Coordinates(new[] { point }))
                             : new XElement(Kml + "Polygon", Boundary("outerBoundaryIs", ((Polygon)shape).OuterRing),

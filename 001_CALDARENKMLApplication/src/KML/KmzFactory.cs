@@ -8,7 +8,6 @@ using CALDAREN.KML.Library;
 
 namespace CALDAREN.KML.Application.KML
 {
-    // Build writes doc.kml, from the fire name, UTC time and layers, into a zip at the path.
     public class KmzFactory : IKmzFactory
     {
         private readonly IGisData _gisData;

@@ -16,7 +16,7 @@ namespace CALDAREN.KML.Application.View
         public string ShowShapefileDialog() => Answer(new OpenFileDialog { Filter = "Shapefile|*.shp" });
         private static string Answer(FileDialog dialog) => dialog.ShowDialog() == true ? dialog.FileName : null;
 
-        // The .gdb folder, then one of its layers: answers that layer's path inside the .gdb.
+        // A .gdb folder, then one of its layers: that layer's path.
         public string ShowGdbDialog()
         {
             var folderDialog = new System.Windows.Forms.FolderBrowserDialog();

@@ -2,7 +2,6 @@ using System.Windows.Input;
 
 namespace CALDAREN.KML.Application.ViewModel
 {
-    // A layer's path; a cancelled dialog keeps it.
     public class LayerViewModel : ViewModelBase
     {
         public LayerViewModel(LayerType layerType, IDialogService dialogService)

@@ -6,7 +6,7 @@ using CALDAREN.KML.Application.KML;
 
 namespace CALDAREN.KML.Application.ViewModel
 {
-    // The main window: fire details, time zone and layer paths, handed to the KMZ factory on CreateKmzCommand.
+    // The main window; CreateKmzCommand hands its fields to the KMZ factory.
     public class MainViewModel : ViewModelBase
     {
         private readonly IDialogService _dialogService;
