@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.DataSourcesFile;
 using ESRI.ArcGIS.DataSourcesGDB;
 using ESRI.ArcGIS.Geodatabase;
@@ -61,19 +62,24 @@ namespace CALDAREN.KML.Library
             // A file geodatabase layer is named by its path inside the .gdb folder.
             var factory = Path.GetDirectoryName(path).EndsWith(".gdb")
                 ? (IWorkspaceFactory)new FileGDBWorkspaceFactoryClass() : new ShapefileWorkspaceFactoryClass();
-            // The folder is opened as the workspace and the file name without extension picks the
-            // feature class, so "C:\data\roads.shp" opens "roads" in "C:\data".
-            var workspace = (IFeatureWorkspace) factory.OpenFromFile(Path.GetDirectoryName(path), 0);
-            var featureClass = workspace.OpenFeatureClass(Path.GetFileNameWithoutExtension(path));
-            // A recycling cursor may reuse feature objects between NextFeature calls.
-            IFeatureCursor cursor = featureClass.Search(filter == null ? null : new QueryFilterClass { WhereClause = filter }, true);
-            IFeature feature;
-            while ((feature = cursor.NextFeature()) != null)
+            using (var comReleaser = new ComReleaser())
             {
-                IGeometry geometry = feature.Shape;
-                
-                geometry.Project(wgs);
-                yield return geometry;
+                // The folder is opened as the workspace and the file name without extension picks the
+                // feature class, so "C:\data\roads.shp" opens "roads" in "C:\data".
+                var workspace = (IFeatureWorkspace) factory.OpenFromFile(Path.GetDirectoryName(path), 0);
+                comReleaser.ManageLifetime(workspace);
+                var featureClass = workspace.OpenFeatureClass(Path.GetFileNameWithoutExtension(path));
+                // A recycling cursor may reuse feature objects between NextFeature calls.
+                IFeatureCursor cursor = featureClass.Search(filter == null ? null : new QueryFilterClass { WhereClause = filter }, true);
+                comReleaser.ManageLifetime(cursor);
+                IFeature feature;
+                while ((feature = cursor.NextFeature()) != null)
+                {
+                    IGeometry geometry = feature.Shape;
+                    
+                    geometry.Project(wgs);
+                    yield return geometry;
+                }
             }
         }
 

@@ -70,6 +70,16 @@ namespace ESRI.ArcGIS.Geodatabase
     }
 }
 
+namespace ESRI.ArcGIS.ADF
+{
+    // Nothing here holds a COM reference to release.
+    public class ComReleaser : System.IDisposable
+    {
+        public void ManageLifetime(object o) { }
+        public void Dispose() { }
+    }
+}
+
 namespace ESRI.ArcGIS.DataSourcesFile
 {
     public class ShapefileWorkspaceFactory : IWorkspaceFactory

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.DataSourcesFile;
@@ -49,18 +50,23 @@ namespace CALDAREN.KML.Library.Arc10
             IGeometry geometry;
 
             factory = new ShapefileWorkspaceFactory();
-            workspace = factory.OpenFromFile(Path.GetDirectoryName(path), 0) as IFeatureWorkspace;
-            featureClass = workspace.OpenFeatureClass(Path.GetFileNameWithoutExtension(path));
-            // A recycling cursor reuses one feature object, which is why each geometry is
-            // projected and yielded before the next feature is read.
-            cursor = featureClass.Search(filter == null ? null : new QueryFilterClass { WhereClause = filter }, true);
-            while ((feature = cursor.NextFeature()) != null)
+            using (var comReleaser = new ComReleaser())
             {
-                geometry = feature.Shape;
-                // Projects in place; the geometry must carry a spatial reference for this to have
-                // an effect.
-                geometry.Project(spatialReference4326);
-                yield return geometry;
+                workspace = factory.OpenFromFile(Path.GetDirectoryName(path), 0) as IFeatureWorkspace;
+                comReleaser.ManageLifetime(workspace);
+                featureClass = workspace.OpenFeatureClass(Path.GetFileNameWithoutExtension(path));
+                // A recycling cursor reuses one feature object, which is why each geometry is
+                // projected and yielded before the next feature is read.
+                cursor = featureClass.Search(filter == null ? null : new QueryFilterClass { WhereClause = filter }, true);
+                comReleaser.ManageLifetime(cursor);
+                while ((feature = cursor.NextFeature()) != null)
+                {
+                    geometry = feature.Shape;
+                    // Projects in place; the geometry must carry a spatial reference for this to have
+                    // an effect.
+                    geometry.Project(spatialReference4326);
+                    yield return geometry;
+                }
             }
 
         }
