@@ -25,8 +25,8 @@ namespace CALDAREN.KML.Library
                 {
                     var exteriorRing = exteriorBag.Geometry[i];
                     var outPolygon = new Polygon();
-                    IEnumerable<Point> outerRingpoints = GatherPointsFromGeomtryCollection((IPointCollection)exteriorRing);        
-                    foreach (Point point in outerRingpoints)
+                    IEnumerable<Point> outerRingPoints = GatherPointsFromGeometryCollection((IPointCollection)exteriorRing);        
+                    foreach (Point point in outerRingPoints)
                     {
                         outPolygon.AddOuterRingPoint(point);
                     }
@@ -36,7 +36,7 @@ namespace CALDAREN.KML.Library
                     for (var innerRingIndex = 0; innerRingIndex < interiorBag.GeometryCount; innerRingIndex++)
                     {
                         var innerRing = interiorBag.Geometry[innerRingIndex];
-                        outPolygon.AddInnerRing(GatherPointsFromGeomtryCollection((IPointCollection)innerRing).ToList());
+                        outPolygon.AddInnerRing(GatherPointsFromGeometryCollection((IPointCollection)innerRing).ToList());
                     }
                     yield return outPolygon;
                 }
@@ -56,9 +56,9 @@ namespace CALDAREN.KML.Library
         /// </summary>
         static IEnumerable<IGeometry> GatherFeatures(string path, string filter)
         {
-            ISpatialReferenceFactory3 spatialReference =
+            ISpatialReferenceFactory3 spatialReferenceFactory =
                 new SpatialReferenceEnvironmentClass();
-            ISpatialReference wgs = spatialReference.CreateSpatialReference(4326);
+            ISpatialReference wgs84 = spatialReferenceFactory.CreateSpatialReference(4326);
             // A file geodatabase layer is named by its path inside the .gdb folder.
             var factory = Path.GetDirectoryName(path).EndsWith(".gdb")
                 ? (IWorkspaceFactory)new FileGDBWorkspaceFactoryClass() : new ShapefileWorkspaceFactoryClass();
@@ -77,7 +77,7 @@ namespace CALDAREN.KML.Library
                 {
                     IGeometry geometry = feature.Shape;
                     
-                    geometry.Project(wgs);
+                    geometry.Project(wgs84);
                     yield return geometry;
                 }
             }
@@ -95,7 +95,7 @@ namespace CALDAREN.KML.Library
             return layerNames;
         }
 
-        static IEnumerable<Point> GatherPointsFromGeomtryCollection(IPointCollection pointCollection)
+        static IEnumerable<Point> GatherPointsFromGeometryCollection(IPointCollection pointCollection)
         {
             for (int j = 0; j < pointCollection.PointCount; j++)
             {

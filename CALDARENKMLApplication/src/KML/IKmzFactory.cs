@@ -8,7 +8,7 @@ namespace CALDAREN.KML.Application.KML
     {
         void SetPath(string path);
         void SetHeatPerimeterPath(string shapefilePath);
-        void SetIntenseHeatPath(string shapeFilepath);
+        void SetIntenseHeatPath(string shapeFilePath);
         void SetScatteredHeatPath(string shapeFilePath);
         void SetIsolatedHeatPath(string shapeFilePath);
         void SetCloudAoiPath(string shapeFilePath);

@@ -15,17 +15,15 @@ namespace CALDAREN.KML.Library.Arc10
     {
         public IEnumerable<Polygon> GatherPolygons(string path, string filter = null)
         {
-            IPolygon4 polygon;
             IGeometryCollection geometryCollection;
-            foreach (var ipolygon in GatherFeatures(path, filter).Cast<IPolygon4>())
+            foreach (var polygon in GatherFeatures(path, filter).Cast<IPolygon4>())
             {
-                polygon = (IPolygon4)ipolygon;
                 // Only exterior rings are taken, so holes are dropped and each outer ring of a
                 // multipart polygon becomes its own Polygon.
                 geometryCollection = polygon.ExteriorRingBag as IGeometryCollection;
                 for (int i = 0; i < geometryCollection.GeometryCount; i++)
                 {
-                    yield return new Polygon(GatherPointsFromGeomtryCollection(geometryCollection.Geometry[i] as IPointCollection));
+                    yield return new Polygon(GatherPointsFromGeometryCollection(geometryCollection.Geometry[i] as IPointCollection));
                 }
             }
         }
@@ -38,10 +36,10 @@ namespace CALDAREN.KML.Library.Arc10
 
         static IEnumerable<IGeometry> GatherFeatures(string path, string filter)
         {
-            var spatialReference = (ISpatialReferenceFactory3)new SpatialReferenceEnvironment();
+            var spatialReferenceFactory = (ISpatialReferenceFactory3)new SpatialReferenceEnvironment();
             // 4326 is the WGS 84 geographic system, so X is longitude and Y latitude after
             // projecting.
-            var spatialReference4326 = spatialReference.CreateSpatialReference(4326);
+            var wgs84 = spatialReferenceFactory.CreateSpatialReference(4326);
             IFeatureClass featureClass;
             ShapefileWorkspaceFactory factory;
             IFeatureWorkspace workspace;
@@ -64,13 +62,13 @@ namespace CALDAREN.KML.Library.Arc10
                     geometry = feature.Shape;
                     // Projects in place; the geometry must carry a spatial reference for this to have
                     // an effect.
-                    geometry.Project(spatialReference4326);
+                    geometry.Project(wgs84);
                     yield return geometry;
                 }
             }
 
         }
-        static IEnumerable<Point> GatherPointsFromGeomtryCollection(IPointCollection pointCollection)
+        static IEnumerable<Point> GatherPointsFromGeometryCollection(IPointCollection pointCollection)
         {
             IPoint point;
             for (int i = 0; i < pointCollection.PointCount; i++)
